@@ -158,7 +158,7 @@ namespace HouseClient
 							if (CurrentHouseData.DataType == HouseDataType.OutRent)
 							{
 								elementsByTagName2 = item.GetElementsByTagName(global::StringHelper.DecodeBase64Unicode("aQBuAHAAdQB0AA=="));
-								postPage.SetFieldValue(elementsByTagName2[0], CurrentHouseData.RentData.Payment.To58String());
+								postPage.SetFieldValue(elementsByTagName2[1], CurrentHouseData.RentData.Payment.To58String());
 							}
 							continue;
 						}

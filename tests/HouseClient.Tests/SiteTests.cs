@@ -47,4 +47,28 @@ public class SiteTests
 		post.Post(new List<HouseData>());
 		Assert.True(post.CheckLogin());
 	}
+
+	[Fact]
+	public void PostingJob()
+	{
+		string dir = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllBytes(Path.Combine(dir, "a.png"), new byte[] { 1 });
+		File.WriteAllBytes(Path.Combine(dir, "b.png"), new byte[] { 2 });
+		string output = Run("secret", House("Sale flat", "Sale", "<Price>158</Price><AllImages><HouseImage><LocalImage>" + dir + "/a.png</LocalImage></HouseImage><HouseImage><LocalImage>" + dir + "/b.png</LocalImage></HouseImage></AllImages>")
+			+ House("Rent flat", "OutRent", "<Price>2500</Price><RentData><RentTypeString>合租</RentTypeString><Payment><Deposit>1</Deposit><Pay>3</Pay></Payment></RentData><AllImages><HouseImage><LocalImage>" + dir + "/b.png</LocalImage></HouseImage></AllImages>"));
+		Dictionary<string, string> sale = Site.Listings[Site.Listings.Count - 2], rent = Site.Listings[Site.Listings.Count - 1];
+		Assert.Contains("Sale flat: posted, id " + sale["id"] + ", ", output);
+		Assert.Contains("Rent flat: posted, id " + rent["id"] + ", ", output);
+		Assert.Equal(new[] { "Sale flat", "158", "3", "2", "1", "精装修", "13800000000", "王先生", "a.png", "b.png" }, new[] { sale["title"], sale["price"], sale["room"], sale["office"], sale["toilet"], sale["fitment"], sale["phone"], sale["contact"], Site.Uploads[sale["pic0"]], Site.Uploads[sale["pic1"]] });
+		Assert.EndsWith("南", sale["orientation"]);
+		Assert.Equal(new[] { "合租", "2500", "押1付3", "b.png" }, new[] { rent["renttype"], rent["price"], rent["payment"], Site.Uploads[rent["pic0"]] });
+	}
+
+	[Fact]
+	public void EmptyTitleIsRefusedAndTheNextListingPosted()
+	{
+		string output = Run("secret", House("", "Sale", "") + House("Next flat", "Sale", ""));
+		Assert.Contains(": failed: The title is empty.", output);
+		Assert.Contains("Next flat: posted, id " + Site.Listings[Site.Listings.Count - 1]["id"] + ", ", output);
+	}
 }
