@@ -231,8 +231,7 @@ namespace HouseClient
 						string answer = UploadImage(image, fields, headers, uploadUrl, base.CurUrl, global::StringHelper.DecodeBase64Unicode("aABpAGQAZQBGAGkAbABlAFMAaQB6AGUA"), global::StringHelper.DecodeBase64Unicode("YQBwAHAAbABpAGMAYQB0AGkAbwBuAC8AbwBjAHQAZQB0AC0AcwB0AHIAZQBhAG0A"));
 						if (!string.IsNullOrEmpty(answer))
 						{
-							int atIndex = answer.IndexOf('@');
-							string pic = answer.Substring(0, atIndex);
+							string pic = answer.Substring(0, answer.IndexOf('@'));
 							postPage.SetValue(global::StringHelper.DecodeBase64Unicode("cABpAGMA") + picIndex.ToString(), pic); // "pic"
 							picIndex++;
 						}
@@ -260,8 +259,7 @@ namespace HouseClient
 										{
 											href = href.Substring(0, href.Length - 1);
 										}
-										int slashIndex = href.LastIndexOf('/');
-										id = href.Substring(slashIndex + 1);
+										id = href.Substring(href.LastIndexOf('/') + 1);
 										break;
 									}
 								}
