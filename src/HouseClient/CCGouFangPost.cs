@@ -17,11 +17,7 @@ namespace HouseClient
 		private string postFormUrl = global::StringHelper.DecodeBase64Unicode("aABUAHQAdABwAHMAOgAvAC8AYQBjAGMAbwB1AG4AdAAuAGMAYwAuAGMAbgAvAEgAbwBtAGUALwBDAGEAdABlAGcAbwByAHkALwBQAG8AbwBsAEkAdABlAG0ALgBhAHMAcAB4AD8AQwBhAHQAZQBnAG8AcgB5AFAAbwBvAGwASQB0AGUAbQBJAGQAPQAzACYAUwB1AGIAQwBhAHQAZQBnAG8AcgB5AFAAbwBvAGwASQB0AGUAbQBJAGQAPQAzADgAJgBJAHMAUgBlAG4AdAA9AGYAYQBsAHMAZQA=");
 		private string infoListUrl = global::StringHelper.DecodeBase64Unicode("aABUAHQAdABwAHMAOgAvAC8AYQBjAGMAbwB1AG4AdAAuAGMAYwAuAGMAbgAvAEgAbwBtAGUALwBNAHkAUABvAHMAdABzAC8AUABvAHMAdABJAG4AZgBvAC8ARwBlAG4AZQByAGEAbABMAGkAcwB0AC4AYQBzAHAAeAA=");
 
-		public CCGouFangPost() : base(System.Text.Encoding.UTF8)
-		{
-		}
-
-		static CCGouFangPost()
+		public CCGouFangPost() : base(Encoding.UTF8)
 		{
 		}
 
