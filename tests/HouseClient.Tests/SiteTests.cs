@@ -30,7 +30,7 @@ public class SiteTests
 	}
 
 	[Fact]
-	public void LoginJob()
+	public void LogsInWithTheRightPasswordOnly()
 	{
 		int stored = Site.Listings.Count;
 		Assert.Contains("Login failed: Wrong user name or password.", Run("wrong", House("Flat", "Sale", "")));
@@ -39,7 +39,7 @@ public class SiteTests
 	}
 
 	[Fact]
-	public void CheckLoginJob()
+	public void IsLoggedInOnlyAfterLogin()
 	{
 		CCGouFangPost post = new CCGouFangPost();
 		post.CurrentSiteUser = new SiteUser { UserName = "agent", Password = "secret" };
@@ -49,7 +49,7 @@ public class SiteTests
 	}
 
 	[Fact]
-	public void PostingJob()
+	public void PostsSaleAndRentListingsWithTheirPhotos()
 	{
 		string dir = Directory.CreateTempSubdirectory().FullName;
 		File.WriteAllBytes(Path.Combine(dir, "a.png"), new byte[] { 1 });
