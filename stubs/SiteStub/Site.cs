@@ -43,7 +43,7 @@ namespace SiteStub
 						html = UserCentre(sid);
 					}
 				}
-				else if (form != null && form.Files.Count > 0 && sessions.Contains(form["ASPSESSID"]))
+				else if (form != null && form.Files.Count > 0 && sessions.Contains(form[D("QQBTAFAAUwBFAFMAUwBJAEQA")]))
 				{
 					string id = "f" + (Uploads.Count + 1);
 					Uploads[id] = form.Files[0].FileName;
@@ -71,7 +71,7 @@ namespace SiteStub
 			foreach (KeyValuePair<string, Microsoft.Extensions.Primitives.StringValues> field in form)
 			{
 				listing[field.Key] = field.Value.ToString();
-				if (field.Key.StartsWith("pic") && !Uploads.ContainsKey(field.Value))
+				if (field.Key.StartsWith(D("cABpAGMA")) && !Uploads.ContainsKey(field.Value))
 				{
 					return Error("Photo " + field.Value + " was not uploaded.");
 				}
