@@ -117,7 +117,7 @@ namespace SiteStub
 
 		private static string Error(string message)
 		{
-			return "<p>" + message + "'</p>";
+			return "<p>" + message + D("JwA=") + "</p>";
 		}
 
 		private static string Row(string label, string controls)
